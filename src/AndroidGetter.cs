@@ -1,0 +1,12 @@
+using UnityEngine;
+using TMPro;
+using System.Security.Cryptography;
+
+
+
+public class AndroidGetter
+{
+
+    
+
+}
