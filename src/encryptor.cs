@@ -26,7 +26,7 @@ public static class encryptor
                 aes.Mode = CipherMode.CBC;
                 aes.Padding = PaddingMode.PKCS7;
 
-                using (var encryptor = aes.CreateEncryptor(keyBytes, ivStringBytes))
+                using (var encryptor = aes.CreateEncryptor(keyBytes, ivStringBytes.Take(aes.BlockSize / 8).ToArray()))
                 using (var ms = new MemoryStream())
                 {
                     using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
@@ -74,7 +74,7 @@ public static class encryptor
                 aes.Mode = CipherMode.CBC;
                 aes.Padding = PaddingMode.PKCS7;
 
-                using (var decryptor = aes.CreateDecryptor(keyBytes, ivStringBytes))
+                using (var decryptor = aes.CreateDecryptor(keyBytes, ivStringBytes.Take(aes.BlockSize / 8).ToArray()))
                 using (var ms = new MemoryStream(cipherTextBytes))
                 using (var cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read))
                 using (var sr = new StreamReader(cs, Encoding.UTF8))
