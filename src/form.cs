@@ -158,7 +158,7 @@ public class form : MonoBehaviour
                 objStep[i].gameObject.SetActive(false);
             }
         }
-        nStep = st;
+        nStep = tmpToStep;
     }
 
     public void stepReady()
