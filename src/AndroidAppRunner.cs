@@ -47,7 +47,7 @@ public class AndroidAppRunner : MonoBehaviour
                 using (AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager"))
                 {
                     // Request untuk mencari aplikasi
-                    AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
+                    using AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
 
                     // Jika cuplikan kode di atas tidak error (throw exception), artinya aplikasi terinstal!
                     return packageInfo != null;
@@ -84,7 +84,7 @@ public class AndroidAppRunner : MonoBehaviour
                 using (AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager"))
                 {
                     // 2. Mendapatkan Intent Launch untuk aplikasi tersebut
-                    AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
+                    using AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
 
                     if (launchIntent != null)
                     {

@@ -82,7 +82,7 @@ public class BrowsingApp : MonoBehaviour
                 using (AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager"))
                 {
                     // Request untuk mencari aplikasi
-                    AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
+                    using AndroidJavaObject packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, 0);
 
                     // Jika cuplikan kode di atas tidak error (throw exception), artinya aplikasi terinstal!
                     return packageInfo != null;
