@@ -56,7 +56,7 @@ public class zipper : MonoBehaviour
         {
             foreach (ZipArchiveEntry entry in archive.Entries)
             {
-                if (entry.FullName.ToLower().EndsWith(targetExeName.ToLower()))
+                if (entry.Name.ToLower() == targetExeName.ToLower())
                 {
                     hasApp = true;
                     break;
@@ -110,7 +110,7 @@ public class zipper : MonoBehaviour
         }
         else
         {
-            UnityEngine.Debug.LogError("Extraction finished but aplikasi.exe not found!");
+            UnityEngine.Debug.LogError("Extraction finished but " + targetExeName + " not found!");
         }
     }
 
