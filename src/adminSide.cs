@@ -58,8 +58,8 @@ public class adminSide : MonoBehaviour
             return;
         }
 
-        string dccec = encryptor2.Decrypt(splits[0], splits[1]);
-        parseDecrypt(dccec);
+        string hasilDec = encryptor2.Decrypt(splits[0], splits[1]);
+        parseDecrypt(hasilDec);
     }
 
     void parseDecrypt(string dec)
@@ -94,8 +94,8 @@ public class adminSide : MonoBehaviour
     // =========================
     public void submitKeWeb()
     {
-        string dccec = encryptor2.Decrypt(inputActiveationCode.text, inputInvoice2.text);
-        StartCoroutine(kirimKeServer(dccec));
+        string hasilDec = encryptor2.Decrypt(inputActiveationCode.text, inputInvoice2.text);
+        StartCoroutine(kirimKeServer(hasilDec));
     }
 
     IEnumerator kirimKeServer(string decryptedData)
