@@ -151,11 +151,11 @@ public class form : MonoBehaviour
                     tmpToStep = 1;
                     PlayerPrefs.SetInt("step",tmpToStep);
                 }
-                objStep[tmpToStep].gameObject.SetActive(true);
+                objStep[tmpToStep].SetActive(true);
             }
             else
             {
-                objStep[i].gameObject.SetActive(false);
+                objStep[i].SetActive(false);
             }
         }
         nStep = tmpToStep;

@@ -23,7 +23,6 @@ namespace UnityEngine
     public class GameObject
     {
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
         public void SetActive(bool value) => activeSelf = value;
     }
 
