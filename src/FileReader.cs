@@ -9,7 +9,7 @@ public class FileReader : MonoBehaviour
     void Awake() {ins = this;}
 
     // ============================
-    // BUTTON A: PICK + READ FILE
+    // PICK + READ FILE
     // ============================
     public void PickAndReadFile(Action<string> cb)
     {

@@ -75,7 +75,7 @@ public class zipper : MonoBehaviour
 
 
         // ============================================================
-        // STEP 2: Extract and finish installation
+        // Extract and finish installation
         // ============================================================
 
         InstallFromZip(zipPath);
